@@ -23,7 +23,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using IxviVel.Helper;
 using IxviVel.Helper.Data;
-using IxviVel.Helper.Web;
+using static IxviVel.Helper.Web;
 using IxviVel.Views;
 
 namespace IxviVel
@@ -61,7 +61,7 @@ namespace IxviVel
         {
             try
             {
-                var uri = new Uri("https://ixvivel.org/penv.json");
+                var uri = ServerUri("https://ixvivel.org/penv.json");
                 HttpClient httpClient = new HttpClient();
                 var response = await httpClient.GetAsync(uri);
                 var content = await response.Content.ReadAsStringAsync();

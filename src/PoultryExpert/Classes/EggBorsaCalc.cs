@@ -24,7 +24,7 @@ namespace IxviVel.PoultryExpert
             try
             {
                 var client = new System.Net.Http.HttpClient();
-                content = await (await client.GetAsync(new System.Uri("https://prices.example/peeggborsa.json"))).Content.ReadAsStringAsync();
+                content = await (await client.GetAsync(Web.ServerUri("https://prices.example/peeggborsa.json"))).Content.ReadAsStringAsync();
                
             }
             catch (Exception)
@@ -125,7 +125,7 @@ namespace IxviVel.PoultryExpert
                     html = GetStringValue("egg_borsa_table");
                     html = Regex.Unescape(html);
                     html = html.Replace("{data}", tbl);
-                    if (UserLanguage == LanguageCode.ar)
+                    if (UserLanguage == Language.Arabic)
                     {
                         html = html.Replace("{today}", DateTime.Now.ToString("dddd الموافق dd - MMMM - yyyy", new CultureInfo("ar-EG")));
                     }

@@ -10,7 +10,7 @@ using Android.Webkit;
 using Android.Widget;
 using System;
 using IxviVel.Helper;
-using IxviVel.Helper.Web;
+using static IxviVel.Helper.Web;
 using IxviVel.Views;
 
 namespace IxviVel.PoultryExpert

@@ -6,7 +6,7 @@ using Android.Content.PM;
 using Android.Graphics;
 using Android.Views;
 using Android.Webkit;
-using IxviVel.Helper.Web;
+using static IxviVel.Helper.Web;
 using System.Net.Http;
 using IxviVel.Helper;
 using System.Threading.Tasks;
@@ -27,7 +27,7 @@ namespace IxviVel.PoultryExpert
                 string uri = "https://poultry-prices.example/peborsa.json";
 
                 var httpClient = new HttpClient();
-                var response = await httpClient.GetAsync(new Uri(uri));
+                var response = await httpClient.GetAsync(ServerUri(uri));
                 content = await response.Content.ReadAsStringAsync();
             }
             catch (System.Exception ex)
@@ -135,7 +135,7 @@ namespace IxviVel.PoultryExpert
                     html = System.Text.RegularExpressions.Regex.Unescape(GetStringValue("borsa_table"));
                     html = html.Replace("{data}", rows);
 
-                    if (UserLanguage == CultureIdEnum.ArabicEG)
+                    if (UserLanguage == Language.Arabic)
                     {
                         System.Globalization.CultureInfo arCulture = new System.Globalization.CultureInfo("ar-EG");
                         var t = System.DateTime.Now.ToString("dddd الموافق dd - MMMM - yyyy", arCulture);

@@ -7,7 +7,7 @@ using Android.Webkit;
 using Android.Content;
 using Android.Graphics;
 using Android.Views;
-using IxviVel.Helper.Web;
+using static IxviVel.Helper.Web;
 using IxviVel.Helper;
 
 namespace IxviVel.PoultryExpert

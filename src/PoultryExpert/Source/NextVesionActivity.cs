@@ -9,7 +9,7 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using Android.Support.V7.Widget;
-using IxviVel.Helper.Web;
+using static IxviVel.Helper.Web;
 
 namespace IxviVel.PoultryExpert
 {

@@ -6,7 +6,7 @@ using Android.Content.PM;
 using Android.Graphics;
 using Android.Views;
 using Android.Webkit;
-using IxviVel.Helper.Web;
+using static IxviVel.Helper.Web;
 using IxviVel.Helper;
 
 namespace IxviVel.PoultryExpert

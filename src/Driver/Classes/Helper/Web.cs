@@ -57,6 +57,29 @@ namespace IxviVel.Helper
 
         }
         /// <summary>
+        /// Activity of a context (a view's context may wrap it)
+        /// </summary>
+        /// <param name="context"></param>
+        /// <returns></returns>
+        public static Activity GetActivity(Context context)
+        {
+            while (!(context is Activity) && context is ContextWrapper wrapper)
+                context = wrapper.BaseContext;
+            return context as Activity;
+        }
+        /// <summary>
+        /// Address of the app's server: POULTRY_EXPERT_SERVER, when set, replaces the scheme, host and port of the fixed address
+        /// </summary>
+        /// <param name="address"></param>
+        /// <returns></returns>
+        public static System.Uri ServerUri(string address)
+        {
+            string server = System.Environment.GetEnvironmentVariable("POULTRY_EXPERT_SERVER");
+            if (string.IsNullOrWhiteSpace(server))
+                return new System.Uri(address);
+            return new System.Uri(new System.Uri(server), new System.Uri(address).PathAndQuery);
+        }
+        /// <summary>
         /// New EMAIL Intent to send email
         /// </summary>
         /// <param name="context"></param>
@@ -105,7 +128,7 @@ namespace IxviVel.Helper
             {
                
                 var client = new HttpClient();
-               await (await client.GetAsync(new System.Uri("https://www.google.com"))).Content.ReadAsStringAsync();
+               await (await client.GetAsync(ServerUri("https://www.google.com"))).Content.ReadAsStringAsync();
                 
                     internetConnected = true;
                 
