@@ -67,7 +67,7 @@ namespace Android.Gms.Ads
 
 namespace Android.Media
 {
-    /// <summary>There is no media library on the stand-in phone: scanned files are only listed.</summary>
+    /// <summary>There is no media library on the stand-in phone: nothing is scanned.</summary>
     public static class MediaScannerConnection
     {
         public interface IOnScanCompletedListener
@@ -75,13 +75,7 @@ namespace Android.Media
             void OnScanCompleted(string path, Net.Uri uri);
         }
 
-        public static System.Collections.Generic.List<string> Scanned { get; } = new System.Collections.Generic.List<string>();
-
-        public static void ScanFile(Context context, string[] paths, string[] mimeTypes, IOnScanCompletedListener callback)
-        {
-            lock (Scanned)
-                Scanned.AddRange(paths);
-        }
+        public static void ScanFile(Context context, string[] paths, string[] mimeTypes, IOnScanCompletedListener callback) { }
     }
 }
 

@@ -29,6 +29,7 @@ namespace PoultryExpert.Tests
             Environment.SetEnvironmentVariable("POULTRY_EXPERT_SERVER", server ?? Server);
             Phone.Start(typeof(IxviVel.BaseActivity).Assembly);
             Assert.True(!settle || Phone.Settle());
+            Assert.Empty(Phone.Errors);
         }
 
         /// <summary>Taps a main-menu tile and checks the screen it opens.</summary>
@@ -42,12 +43,14 @@ namespace PoultryExpert.Tests
         {
             Phone.Tap(id);
             Assert.True(Phone.Settle());
+            Assert.Empty(Phone.Errors);
         }
 
         public static void Type(string id, string text)
         {
             Phone.Type(id, text);
             Assert.True(Phone.Settle());
+            Assert.Empty(Phone.Errors);
         }
 
         /// <summary>Types each id/text pair, then taps the button.</summary>
