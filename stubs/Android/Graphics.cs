@@ -63,8 +63,6 @@ namespace Android.Graphics
         public float StrokeWidth { get; set; }
 
         public void SetStyle(Style value) => style = value;
-
-        public Style GetStyle() => style;
     }
 
     public class RectF : Java.Lang.Object
