@@ -249,7 +249,7 @@ namespace Android
             foreach (var view in Shown(root))
             {
                 string shown = view.Describe();
-                if (view.Id == 0 || string.IsNullOrEmpty(shown))
+                if (view.Id == -1 || string.IsNullOrEmpty(shown))
                     continue;
                 string name = Application.Context.Resources.GetResourceEntryName(view.Id);
                 text.AppendLine(name + ": " + shown + (view.Enabled ? "" : " (disabled)"));

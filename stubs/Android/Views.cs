@@ -47,7 +47,7 @@ namespace Android.Views
 
         public Context Context { get; }
         public Content.Res.Resources Resources => Context.Resources;
-        public int Id { get; set; }
+        public int Id { get; set; } = -1; // View.NO_ID, as on Android, so FindViewById(0) finds nothing
         public ViewGroup Parent { get; internal set; }
         public Java.Lang.Object Tag { get; set; }
         public ViewStates Visibility { get; set; }
