@@ -26,14 +26,7 @@ namespace Android.Gms.Ads
     {
         public const int FullWidth = -1;
 
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; }
-        public int Height { get; }
+        public AdSize(int width, int height) { }
     }
 
     public class AdListener : Java.Lang.Object

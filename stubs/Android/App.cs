@@ -129,7 +129,6 @@ namespace Android.App
     public class Notification : Java.Lang.Object
     {
         public string ContentTitle { get; internal set; }
-        public string ContentText { get; internal set; }
         public string ChannelId { get; internal set; }
         public string BigContentTitle { get; internal set; }
         public string SummaryText { get; internal set; }
@@ -198,7 +197,7 @@ namespace Android.Support.V4.App
             public Builder SetSmallIcon(int icon) => this;
             public Builder SetLargeIcon(Bitmap icon) => this;
             public Builder SetContentTitle(string title) { notification.ContentTitle = title; return this; }
-            public Builder SetContentText(string text) { notification.ContentText = text; return this; }
+            public Builder SetContentText(string text) => this;
             public Builder SetAutoCancel(bool autoCancel) => this;
             public Builder SetDefaults(int defaults) => this;
             public Builder SetStyle(Style style) { this.style = style; return this; }

@@ -40,19 +40,15 @@ namespace Android.Graphics
 
     public class Typeface : Java.Lang.Object
     {
-        public string Asset { get; private set; }
-
         public static Typeface CreateFromAsset(AssetManager mgr, string path)
         {
             mgr.Open(path).Dispose();
-            return new Typeface { Asset = path };
+            return new Typeface();
         }
     }
 
     public class Paint : Java.Lang.Object
     {
-        Style style = Style.Fill;
-
         public sealed class Style : Java.Lang.Object
         {
             public static readonly Style Fill = new Style(), Stroke = new Style(), FillAndStroke = new Style();
@@ -62,23 +58,12 @@ namespace Android.Graphics
         public bool AntiAlias { get; set; }
         public float StrokeWidth { get; set; }
 
-        public void SetStyle(Style value) => style = value;
+        public void SetStyle(Style value) { }
     }
 
     public class RectF : Java.Lang.Object
     {
-        public RectF(float left, float top, float right, float bottom)
-        {
-            Left = left;
-            Top = top;
-            Right = right;
-            Bottom = bottom;
-        }
-
-        public float Left { get; }
-        public float Top { get; }
-        public float Right { get; }
-        public float Bottom { get; }
+        public RectF(float left, float top, float right, float bottom) { }
     }
 
     public class Canvas : Java.Lang.Object

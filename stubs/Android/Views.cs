@@ -56,7 +56,6 @@ namespace Android.Views
         public bool LongClickable { get; set; } = true;
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public Drawable Background { get; set; }
-        public Color BackgroundColor { get; private set; }
         public float Alpha { get; set; } = 1;
         public int ScrollY { get; set; }
         public int Width => LayoutParameters?.Width > 0 ? LayoutParameters.Width : 0;
@@ -66,8 +65,6 @@ namespace Android.Views
         public TextDirection TextDirection { get; set; }
         public TextAlignment TextAlignment { get; set; }
         public StatusBarVisibility SystemUiVisibility { get; set; }
-        public LayerType LayerType { get; private set; }
-        public IOnLongClickListener LongClickListener { get; private set; }
         public IBinder WindowToken { get; } = new Binder();
 
         public event EventHandler Click;
@@ -100,11 +97,11 @@ namespace Android.Views
 
         protected virtual void OnDraw(Canvas canvas) { }
 
-        public void SetBackgroundColor(Color color) => BackgroundColor = color;
+        public void SetBackgroundColor(Color color) { }
 
-        public void SetLayerType(LayerType layerType, Paint paint) => LayerType = layerType;
+        public void SetLayerType(LayerType layerType, Paint paint) { }
 
-        public void SetOnLongClickListener(IOnLongClickListener listener) => LongClickListener = listener;
+        public void SetOnLongClickListener(IOnLongClickListener listener) { }
 
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
 

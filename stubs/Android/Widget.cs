@@ -61,9 +61,8 @@ namespace Android.Widget
             get => text;
             set
             {
-                string before = text;
                 SetTextQuietly(filters.Aggregate(value ?? "", (t, f) => f.Filter(t)));
-                TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, before.Length, text.Length));
+                TextChanged?.Invoke(this, new TextChangedEventArgs());
             }
         }
 
@@ -192,21 +191,7 @@ namespace Android.Widget
 
 namespace Android.Text
 {
-    public class TextChangedEventArgs : EventArgs
-    {
-        public TextChangedEventArgs(string text, int start, int before, int after)
-        {
-            Text = text;
-            Start = start;
-            BeforeCount = before;
-            AfterCount = after;
-        }
-
-        public string Text { get; }
-        public int Start { get; }
-        public int BeforeCount { get; }
-        public int AfterCount { get; }
-    }
+    public class TextChangedEventArgs : EventArgs { }
 
     public interface IInputFilter
     {
@@ -306,11 +291,9 @@ namespace Android.Webkit
 
         public WebSettings Settings { get; } = new WebSettings();
         public string Data { get; private set; } = "";
-        public string BaseUrl { get; private set; }
 
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
         {
-            BaseUrl = baseUrl;
             Data = data ?? "";
         }
 
