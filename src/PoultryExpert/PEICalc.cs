@@ -316,8 +316,8 @@ namespace IxviVel.PoultryExpert
             int.TryParse(etStartFlockSize.Text.Trim(), out int startFlockSize);
             int.TryParse(etSoldAge.Text.Trim(), out int soldAge);
             int.TryParse(etSoldSize.Text.Trim(), out int soldSize);
-            int.TryParse(etSoldWeight.Text.Trim(), out int soldWeight);
-            int.TryParse(etFeedWeight.Text.Trim(), out int feedWeight);
+            float.TryParse(etSoldWeight.Text.Trim(), out float soldWeight);
+            float.TryParse(etFeedWeight.Text.Trim(), out float feedWeight);
 
             if (string.IsNullOrWhiteSpace(startFlockSize.ToString()) || string.IsNullOrWhiteSpace(soldAge.ToString()) || string.IsNullOrWhiteSpace(soldSize.ToString()) || string.IsNullOrWhiteSpace(soldWeight.ToString()) || string.IsNullOrWhiteSpace(feedWeight.ToString()))
             {

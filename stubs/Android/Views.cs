@@ -40,6 +40,9 @@ namespace Android.Views
             Context = context;
         }
 
+        /// <summary>The inflater sets the layout's attributes on the view.</summary>
+        public View(Context context, IAttributeSet attrs) : this(context) { }
+
         public interface IOnLongClickListener
         {
             bool OnLongClick(View v);

@@ -77,6 +77,10 @@ namespace PoultryExpert.Tests
             App.Calculate("btn_Calc", "et_FlockAge", "10", "et_FlockSize", "5000", "et_house_area", "500", "et_weight_avg", "400");
             Assert.Equal("{50}", Phone.Find("et_humidity").Describe());
             Assert.Equal("درجة الحرارة المثالية: 30 درجة مئوية", App.Page("webView_result"));
+            App.Calculate("btn_Calc", "et_FlockSize", "20000", "et_weight_avg", "800");
+            Assert.Equal("درجة الحرارة المثالية: 30 درجة مئوية", App.Page("webView_result"));
+            App.Calculate("btn_Calc", "et_FlockAge", "30");
+            Assert.Equal("درجة الحرارة المثالية: 22 درجة مئوية", App.Page("webView_result"));
 
             App.Tap("radio_simp");
             App.Calculate("btn_Calc", "et_FlockAge", "40");
@@ -99,6 +103,8 @@ namespace PoultryExpert.Tests
             App.Open("layPEI", "PEICalc");
             App.Calculate("btnCalc", "etStartFlockSize", "10000", "etSoldAge", "35", "etSoldSize", "9500", "etSoldWeight", "19000", "etFeedWeight", "32300");
             Assert.Equal("مؤشر كفاءة الإنتاج: 319.33 التقييم: متوسط", App.Page("wbResults"));
+            App.Calculate("btnCalc", "etSoldWeight", "19000.5", "etFeedWeight", "32300.5");
+            Assert.Equal("مؤشر كفاءة الإنتاج: 319.34 التقييم: متوسط", App.Page("wbResults"));
         }
 
         [Fact]

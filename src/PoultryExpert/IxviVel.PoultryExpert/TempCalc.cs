@@ -297,7 +297,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 28 && flockPressure <= 30)
+                if (flockAge > 21 && flockPressure > 28 && flockPressure <= 30)
                 {
                     switch (humidity)
                     {
@@ -320,7 +320,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 30 && flockPressure <= 32)
+                if (flockAge > 21 && flockPressure > 30 && flockPressure <= 32)
                 {
                     switch (humidity)
                     {
@@ -343,7 +343,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 32 && flockPressure <= 34)
+                if (flockAge > 21 && flockPressure > 32 && flockPressure <= 34)
                 {
                     switch (humidity)
                     {
@@ -366,7 +366,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 34 && flockPressure <= 36)
+                if (flockAge > 21 && flockPressure > 34 && flockPressure <= 36)
                 {
                     switch (humidity)
                     {
@@ -389,7 +389,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 36 && flockPressure <= 38)
+                if (flockAge > 21 && flockPressure > 36 && flockPressure <= 38)
                 {
                     switch (humidity)
                     {
@@ -412,7 +412,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 38 && flockPressure <= 40)
+                if (flockAge > 21 && flockPressure > 38 && flockPressure <= 40)
                 {
                     switch (humidity)
                     {
@@ -435,7 +435,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 40 && flockPressure <= 42)
+                if (flockAge > 21 && flockPressure > 40 && flockPressure <= 42)
                 {
                     switch (humidity)
                     {
@@ -458,7 +458,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockPressure > 42)
+                if (flockAge > 21 && flockPressure > 42)
                 {
                     switch (humidity)
                     {

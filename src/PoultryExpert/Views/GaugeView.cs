@@ -44,7 +44,7 @@ namespace IxviVel.Views
         private Range currentRange;
         private float needleAngle;
 
-        public GaugeView(Context context, IAttributeSet attrs) : base(context)
+        public GaugeView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
