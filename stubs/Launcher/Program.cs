@@ -13,6 +13,7 @@ namespace Launcher
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             int notifications = 0, intents = 0;
+            string server = Environment.GetEnvironmentVariable("POULTRY_EXPERT_SERVER");
             Phone.Start(typeof(IxviVel.BaseActivity).Assembly);
             Phone.Settle();
             Console.Write(Phone.Describe(ref notifications, ref intents));
@@ -49,6 +50,8 @@ namespace Launcher
                         case "offline":
                         case "online":
                             Phone.Online = words[0] == "online";
+                            // without a network the app's server does not answer either
+                            Environment.SetEnvironmentVariable("POULTRY_EXPERT_SERVER", Phone.Online ? server : "http://127.0.0.1:1");
                             break;
                         default:
                             Console.WriteLine(Help);

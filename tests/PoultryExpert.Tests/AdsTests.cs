@@ -36,5 +36,19 @@ namespace PoultryExpert.Tests
             Assert.Null(Phone.OpenDialog);
             Assert.Equal(360, Phone.Find("Ads").LayoutParameters.Height);
         }
+
+        [Fact]
+        public void TheRetryHidesTheDialogOnceTheInternetIsBackThoughTheAdStillFails()
+        {
+            App.Start(server: App.DeadServer);
+            Phone.Online = false;
+            App.Open("layWater", "WaterCalc");
+            Assert.True(Phone.OpenDialog?.IsShowing);
+
+            System.Environment.SetEnvironmentVariable("POULTRY_EXPERT_SERVER", App.Server);
+            App.Tap("btnRetry");
+            Assert.Null(Phone.OpenDialog);
+            Assert.Equal(0, Phone.Find("Ads").LayoutParameters.Height);
+        }
     }
 }

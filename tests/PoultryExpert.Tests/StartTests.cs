@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Android;
 using Android.Content;
@@ -25,6 +26,8 @@ namespace PoultryExpert.Tests
             Assert.Equal(14, titles.Distinct().Count(t => t.Length > 0));
             Assert.Equal("استهلاك المياه", App.Text("tvWaterCons"));
             Assert.Empty(Phone.Errors);
+            // each screen's strings lookup gives its database connection back
+            Assert.True(Directory.GetFiles("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget?.EndsWith("pe_data.db3") == true) <= 1);
         }
 
         [Fact]

@@ -108,7 +108,7 @@ namespace IxviVel.Helper
         { 
             get
             {
-                CheckNet();
+                Task.Run(CheckNetAsync).Wait();
                 return internetConnected;
             }
             set

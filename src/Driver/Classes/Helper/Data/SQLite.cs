@@ -142,7 +142,7 @@ namespace IxviVel.Helper.Data
         /// <returns></returns>
         public static DataTable SelectAll(string DatabaseFileName, string TableName, string FilterQuery = "", string OrderByColumn = "", OrderBySort Sort = OrderBySort.ASC)
         {
-            SqliteConnection sqliteConnection = new SqliteConnection("Data Source=" + DatabasePath(DatabaseFileName));
+            using SqliteConnection sqliteConnection = new SqliteConnection("Data Source=" + DatabasePath(DatabaseFileName));
             sqliteConnection.Open();
             string queryString = "SELECT * FROM " + TableName;
             if (!string.IsNullOrWhiteSpace(FilterQuery))
@@ -185,7 +185,7 @@ namespace IxviVel.Helper.Data
         /// <returns></returns>
         public static DataRow SelectById(string DatabaseFileName, int Id ,string TableName, string FilterQuery = "")
         {
-            SqliteConnection sqliteConnection = new SqliteConnection("Data Source=" + DatabasePath(DatabaseFileName));
+            using SqliteConnection sqliteConnection = new SqliteConnection("Data Source=" + DatabasePath(DatabaseFileName));
             sqliteConnection.Open();
             using (var adapter = new SqliteDataAdapter("SELECT * FROM " + TableName + " WHERE Id = "+Id+" "+FilterQuery, sqliteConnection))
             {
