@@ -108,7 +108,7 @@ namespace IxviVel.Helper
         { 
             get
             {
-                Task.Run(CheckNetAsync).Wait();
+                CheckNet();
                 return internetConnected;
             }
             set
@@ -116,9 +116,9 @@ namespace IxviVel.Helper
                 internetConnected = value;
             }
         }
-        async static void CheckNet()
+        static void CheckNet()
         {
-            await CheckNetAsync();
+            Task.Run(CheckNetAsync).Wait();
             
         }
         public async static System.Threading.Tasks.Task CheckNetAsync()
