@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
-using Android.Streams;
 using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;
@@ -58,7 +57,7 @@ namespace IxviVel.Helper
                 }
             }
             SourceStream.Close();
-            Media.Scan(new[] { ToFilePath });
+            Android.Media.MediaScannerConnection.ScanFile(Application.Context, new[] { ToFilePath }, null, null);
         }
         /// <summary>
         /// Function to convert dp into pixels

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using Android.Streams;
 using Android.Views;
 using Android.Widget;
 using System;

@@ -1,5 +1,4 @@
 using Android.App;
-using Android.Streams;
 using Mono.Data.Sqlite;
 using System;
 using System.Data;
@@ -78,7 +77,7 @@ namespace IxviVel.Helper.Data
                 }
             }
             SourceStream.Close();
-            Media.Scan(new[] { ToFilePath });
+            Android.Media.MediaScannerConnection.ScanFile(Application.Context, new[] { ToFilePath }, null, null);
         }
         /// <summary>
         /// get database from assets folder & extract it to documents folder, return it's absolute path
