@@ -8,9 +8,9 @@ namespace IxviVel.Helper
     {
         readonly BaseActivity baseActivity;
         readonly ViewGroup container;
-        public AdListener(BaseActivity m, ViewGroup adContainer)
+        public AdListener(BaseActivity activity, ViewGroup adContainer)
         {
-            baseActivity = m;
+            baseActivity = activity;
             container = adContainer;
         }
         public override void OnAdClicked()

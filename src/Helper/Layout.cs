@@ -134,13 +134,13 @@ namespace IxviVel.Helper
             string res = await Web.JavaScript.EvaluateJavascript(activity, webv, check_exists);
             if (!res.Contains(svg_asset))
             {
-                string cc = activity.GetStringValue("ani_svg").Replace("svgname", svg_asset);
-                cc = cc.Replace("71px", width + "px");
+                string html = activity.GetStringValue("ani_svg").Replace("svgname", svg_asset);
+                html = html.Replace("71px", width + "px");
                 if (flip)
                 {
-                    cc = cc.Replace("transform: scaleX(1);", "transform: scaleX(-1)");
+                    html = html.Replace("transform: scaleX(1);", "transform: scaleX(-1)");
                 }
-                webv.LoadDataWithBaseURL("file:///android_asset/images/", cc, "text/html; charset=utf-8", "utf-8", null);
+                webv.LoadDataWithBaseURL("file:///android_asset/images/", html, "text/html; charset=utf-8", "utf-8", null);
                 webv.SetBackgroundColor(Color.Transparent);
                 webv.SetOnLongClickListener(new Web.WebviewLongTapProtector()); // == DISABLED == //
                 webv.LongClickable = false;

@@ -28,12 +28,12 @@ namespace IxviVel.Helper
             {
                 //the Worker thread
                 int i = 0;
-                int lowerBound = 20;
-                int upperBound = 11;
+                int upperBound = 20;
+                int lowerBound = 11;
                 for (i = 0; i <= 100; i++)
                 {
                     System.Random ran = new System.Random();
-                    Thread.Sleep(Convert.ToInt32(new System.Random().NextDouble() * (lowerBound - upperBound) + upperBound));
+                    Thread.Sleep(Convert.ToInt32(new System.Random().NextDouble() * (upperBound - lowerBound) + lowerBound));
                     progressBar.Progress = i;
                 }
                 bool breakout = false;

@@ -105,9 +105,9 @@ namespace IxviVel.PoultryExpert
                     string rows = "";
                     for (int i = 0; i < content.Split("#").Length - 1; i++)
                     {
-                        string lines = content.Split("#")[i];
+                        string line = content.Split("#")[i];
 
-                        Country = lines.Split(",")[0];
+                        Country = line.Split(",")[0];
                         Country = Country.Replace("165", "رئيس الرابطة");
                         Country = Country.Replace("166", "سالم العطار");
                         Country = Country.Replace("167", "خالد المنشاوي");
@@ -116,8 +116,8 @@ namespace IxviVel.PoultryExpert
                         Country = Country.Replace("170", "حسن الدباغ");
                         Country = Country.Replace("171", "فؤاد الزيني");
                         
-                        White_p = lines.Split(",")[1];
-                        Yaller_p = lines.Split(",")[2];
+                        White_p = line.Split(",")[1];
+                        Yaller_p = line.Split(",")[2];
                       
 
                         string td_Country = "<td>" + EncodeCell(Country) + "</td>";

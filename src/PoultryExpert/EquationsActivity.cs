@@ -50,22 +50,22 @@ namespace IxviVel.PoultryExpert
             btnCalc = FindViewById<AppCompatButton>(Resource.Id.btnCalc);
             btnCalc.Click += BtnCalc_Click;
             btnCalc.Typeface = t;
-            var layout_v1 = FindViewById<TextView>(Resource.Id.textView1);
-            var layout_v2 = FindViewById<TextView>(Resource.Id.textView2);
+            var tvFlockAge = FindViewById<TextView>(Resource.Id.textView1);
+            var tvFlockSize = FindViewById<TextView>(Resource.Id.textView2);
             etFAge = FindViewById<EditText>(Resource.Id.etFAge);
             etFSize = FindViewById<EditText>(Resource.Id.etFSize);
-            layout_v1.Background = title_bg;
-            layout_v2.Background = title_bg;
+            tvFlockAge.Background = title_bg;
+            tvFlockSize.Background = title_bg;
             etFAge.Background = text_bg;
             etFSize.Background = text_bg;
-            layout_v1.Text = GetStringValue("flock_age");
-            layout_v2.Text = GetStringValue("flock_size");
+            tvFlockAge.Text = GetStringValue("flock_age");
+            tvFlockSize.Text = GetStringValue("flock_size");
             etFAge.TextChanged += EtFAge_TextChanged;
             etFSize.TextChanged += EtFSize_TextChanged;
             etFAge.TransformationMethod = Android.Text.Method.SingleLineTransformationMethod.Instance;
             etFSize.TransformationMethod = Android.Text.Method.SingleLineTransformationMethod.Instance;
             etFAge.RequestFocus();
-            layout_v1.Typeface = etFAge.Typeface = layout_v2.Typeface = etFSize.Typeface = t;
+            tvFlockAge.Typeface = etFAge.Typeface = tvFlockSize.Typeface = etFSize.Typeface = t;
             var rgCalcMethod = FindViewById<RadioGroup>(Resource.Id.rgCalcMethod);
             rgCalcMethod.CheckedChange += RgCalcMethod_CheckedChange;
             radio_eq = FindViewById<RadioButton>(Resource.Id.radio_eq);
@@ -118,52 +118,52 @@ namespace IxviVel.PoultryExpert
             }
             else
             {
-                int Grams;
-                int.TryParse(etFSize.Text.Trim(), out Grams);
-                float size = Grams / 1000f;
-                float data_daily_sh25 = 0;
+                int flockSize;
+                int.TryParse(etFSize.Text.Trim(), out flockSize);
+                float size = flockSize / 1000f;
+                float data_cumulative_Kilo = 0;
                 float data_daily_Kilo = 0;
-                float cumulative_feed_val = 0;
+                float daily_feed_val = 0;
                 float accumulated_feed_val = 0;
                 string html = "";
 
                 if (radio_st.Checked)
                 {
                     html = GetStringValue("feed_st_results_text");
-                    cumulative_feed_val = daily_feed_values[age - 1];
-                    data_daily_Kilo = cumulative_feed_val * size;
+                    daily_feed_val = daily_feed_values[age - 1];
+                    data_daily_Kilo = daily_feed_val * size;
 
                     for (var i = 1; i < age; i++)
                     {
                         accumulated_feed_val = accumulated_feed_val + daily_feed_values[i - 1];
                     }
 
-                    data_daily_sh25 = accumulated_feed_val * size;
+                    data_cumulative_Kilo = accumulated_feed_val * size;
                 }
                 else
                 {
                     html = GetStringValue("feed_eq_results_text");
-                    cumulative_feed_val = age * 4.5f;
-                    data_daily_Kilo = size * cumulative_feed_val;
+                    daily_feed_val = age * 4.5f;
+                    data_daily_Kilo = size * daily_feed_val;
                     for (var j = 1; j < age; j++)
                     {
                         accumulated_feed_val = accumulated_feed_val + (j * (float)4.5);
                     }
-                    data_daily_sh25 = accumulated_feed_val * size;
+                    data_cumulative_Kilo = accumulated_feed_val * size;
                 }
 
                 html = html.Replace("cumulative_feed_bird", Math.Round((double)(accumulated_feed_val / 1000), 2).ToString());
-                html = html.Replace("cumulative_kilo", Math.Round((double)data_daily_sh25, 2).ToString());
-                html = html.Replace("cumulative_sh25", Math.Round((double)(data_daily_sh25 / 25), 2).ToString());
-                html = html.Replace("cumulative_sh50", Math.Round((double)(data_daily_sh25 / 50), 2).ToString());
-                html = html.Replace("cumulative_ton", Math.Round((double)(data_daily_sh25 / 1000), 2).ToString());
+                html = html.Replace("cumulative_kilo", Math.Round((double)data_cumulative_Kilo, 2).ToString());
+                html = html.Replace("cumulative_sh25", Math.Round((double)(data_cumulative_Kilo / 25), 2).ToString());
+                html = html.Replace("cumulative_sh50", Math.Round((double)(data_cumulative_Kilo / 50), 2).ToString());
+                html = html.Replace("cumulative_ton", Math.Round((double)(data_cumulative_Kilo / 1000), 2).ToString());
 
                 html = html.Replace("kilo", Math.Round(data_daily_Kilo, 2).ToString());
                 html = html.Replace("sh25", Math.Round((double)(data_daily_Kilo / 25), 2).ToString());
                 html = html.Replace("sh50", Math.Round((double)(data_daily_Kilo / 50), 2).ToString());
                 html = html.Replace("ton", Math.Round((double)(data_daily_Kilo / 1000), 2).ToString());
 
-                html = html.Replace("per_bird", Math.Round(cumulative_feed_val, 2).ToString());
+                html = html.Replace("per_bird", Math.Round(daily_feed_val, 2).ToString());
                 html = html.Replace("day", age.ToString());
                 webResults.LoadDataWithBaseURL("file:///android_asset/images/", html, "text/html; charset=utf-8", "utf-8", null);
                 webResults.SetBackgroundColor(Color.Transparent);
@@ -248,22 +248,22 @@ namespace IxviVel.PoultryExpert
             btnCalc.Enabled = false;
             btnCalc.Click += BtnCalc_Click;
             btnCalc.Typeface = t;
-            var layout_v1 = FindViewById<TextView>(Resource.Id.textView1);
-            var layout_v2 = FindViewById<TextView>(Resource.Id.textView2);
+            var tvFlockAge = FindViewById<TextView>(Resource.Id.textView1);
+            var tvFlockSize = FindViewById<TextView>(Resource.Id.textView2);
             etFAge = FindViewById<EditText>(Resource.Id.etFAge);
             etFSize = FindViewById<EditText>(Resource.Id.etFSize);
-            layout_v1.Background = title_bg;
-            layout_v2.Background = title_bg;
+            tvFlockAge.Background = title_bg;
+            tvFlockSize.Background = title_bg;
             etFAge.Background = text_bg;
             etFSize.Background = text_bg;
-            layout_v1.Text = GetStringValue("flock_age");
-            layout_v2.Text = GetStringValue("flock_size");
+            tvFlockAge.Text = GetStringValue("flock_age");
+            tvFlockSize.Text = GetStringValue("flock_size");
             etFAge.TextChanged += EtFAge_TextChanged;
             etFSize.TextChanged += EtFSize_TextChanged;
             etFAge.TransformationMethod = Android.Text.Method.SingleLineTransformationMethod.Instance;
             etFSize.TransformationMethod = Android.Text.Method.SingleLineTransformationMethod.Instance;
             etFAge.RequestFocus();
-            layout_v1.Typeface = etFAge.Typeface = layout_v2.Typeface = etFSize.Typeface = t;
+            tvFlockAge.Typeface = etFAge.Typeface = tvFlockSize.Typeface = etFSize.Typeface = t;
 
             var rgSeasons = FindViewById<RadioGroup>(Resource.Id.rgSeasons);
             rgSeasons.CheckedChange += RgSeason_CheckedChange;
@@ -358,9 +358,9 @@ namespace IxviVel.PoultryExpert
             }
             else
             {
-                int Grams;
-                int.TryParse(etFSize.Text.Trim(), out Grams);
-                float size = Grams / 1000f;
+                int flockSize;
+                int.TryParse(etFSize.Text.Trim(), out flockSize);
+                float size = flockSize / 1000f;
                 float data_daily_Liter = age * size * type * 5.6f;
                 float data_daily_Bird = age * type * 5.6f;
 

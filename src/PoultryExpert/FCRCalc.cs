@@ -48,8 +48,8 @@ namespace IxviVel.PoultryExpert
             {
 
                 RelativeLayout frm = FindViewById<RelativeLayout>(Resource.Id.frm_calc);
-                int _gaugeViewWidth = (int)Math.Ceiling(frm.Width * 0.80f);
-                gaugeView.LayoutParameters.Height = _gaugeViewWidth;
+                int gaugeViewHeight = (int)Math.Ceiling(frm.Width * 0.80f);
+                gaugeView.LayoutParameters.Height = gaugeViewHeight;
                 gaugeView.LayoutParameters.Width = frm.Width;
                 gaugeView.RequestLayout();
             });
@@ -150,12 +150,12 @@ namespace IxviVel.PoultryExpert
             ScrollView scrollView = FindViewById<ScrollView>(Resource.Id.sv_main);
             scrollView.ScrollY = btnCalc.Bottom;
 
-            WebView wvResinlt = FindViewById<WebView>(Resource.Id.wv_result);
-            ViewGroup.MarginLayoutParams wvLp = (ViewGroup.MarginLayoutParams)wvResinlt.LayoutParameters;
+            WebView wvResult = FindViewById<WebView>(Resource.Id.wv_result);
+            ViewGroup.MarginLayoutParams wvLp = (ViewGroup.MarginLayoutParams)wvResult.LayoutParameters;
             wvLp.TopMargin = -(int)Math.Ceiling(gaugeView.LayoutParameters.Height * 0.45f);
             wvLp.BottomMargin = (int)Layout.DpToPixels(0, this);
-            wvResinlt.LayoutParameters = wvLp;
-            wvResinlt.RequestLayout();
+            wvResult.LayoutParameters = wvLp;
+            wvResult.RequestLayout();
 
             float f_intake_avg;
             float f_weight_avg;
@@ -273,21 +273,21 @@ namespace IxviVel.PoultryExpert
             html = html.Replace("fcr_indicator", gaugeView.CurrentTitle);
             html = html.Replace("fcr_indi_color", Graphics.AndroidColorToHex(gaugeView.CurrentColor));
 
-            wvResinlt.LoadDataWithBaseURL("file:///android_asset/images/", html, "text/html; charset=utf-8", "utf-8", null);
-            wvResinlt.SetBackgroundColor(Color.Transparent);
-            wvResinlt.RequestFocus();
+            wvResult.LoadDataWithBaseURL("file:///android_asset/images/", html, "text/html; charset=utf-8", "utf-8", null);
+            wvResult.SetBackgroundColor(Color.Transparent);
+            wvResult.RequestFocus();
             scrollView.ScrollY = btnCalc.Bottom;
         }
 
         private void ClearWebView()
         {
-            WebView wvResinlt = FindViewById<WebView>(Resource.Id.wv_result);
-            ViewGroup.MarginLayoutParams wvLp = (ViewGroup.MarginLayoutParams)wvResinlt.LayoutParameters;
+            WebView wvResult = FindViewById<WebView>(Resource.Id.wv_result);
+            ViewGroup.MarginLayoutParams wvLp = (ViewGroup.MarginLayoutParams)wvResult.LayoutParameters;
             wvLp.TopMargin = 0;
-            wvResinlt.LayoutParameters = wvLp;
-            wvResinlt.RequestLayout();
+            wvResult.LayoutParameters = wvLp;
+            wvResult.RequestLayout();
 
-            Layout.ClearWebView(wvResinlt, GetStringValue("insert_and_calculate_text"));
+            Layout.ClearWebView(wvResult, GetStringValue("insert_and_calculate_text"));
             FindViewById<GaugeView>(Resource.Id.gauge_view).Visibility = Android.Views.ViewStates.Gone;
         }
 
@@ -304,19 +304,19 @@ namespace IxviVel.PoultryExpert
         private void RadioCalculationMethod_CheckedChange(object sender, RadioGroup.CheckedChangeEventArgs e)
         {
             RadioGroup rgSeason = FindViewById<RadioGroup>(Resource.Id.rgSeason);
-            TextView tvTeperature = FindViewById<TextView>(Resource.Id.tv_step2);
+            TextView tvTemperature = FindViewById<TextView>(Resource.Id.tv_step2);
 
             RadioButton radio = FindViewById<RadioButton>(e.CheckedId);
 
             if (radio.Text == GetStringValue("equations"))
             {
                 rgSeason.Visibility = Android.Views.ViewStates.Visible;
-                tvTeperature.Text = GetStringValue("seasons");
+                tvTemperature.Text = GetStringValue("seasons");
             }
             else
             {
                 rgSeason.Visibility = Android.Views.ViewStates.Gone;
-                tvTeperature.Text = GetStringValue("temperatures");
+                tvTemperature.Text = GetStringValue("temperatures");
             }
         }
 

@@ -194,28 +194,28 @@ namespace IxviVel.PoultryExpert
 
         private void ShowBenefits()
         {
-            WebView webvDisclaimer = FindViewById<WebView>(Resource.Id.webvResults1);
-            webvDisclaimer.SetLayerType(LayerType.Hardware, null);
+            WebView webvBenefits = FindViewById<WebView>(Resource.Id.webvResults1);
+            webvBenefits.SetLayerType(LayerType.Hardware, null);
             string html = GetStringValue("darkness_benefits");
 
-            webvDisclaimer.LoadDataWithBaseURL(null, html, "text/html; charset=utf-8", "utf-8", null);
-            webvDisclaimer.SetBackgroundColor(Color.Transparent);
+            webvBenefits.LoadDataWithBaseURL(null, html, "text/html; charset=utf-8", "utf-8", null);
+            webvBenefits.SetBackgroundColor(Color.Transparent);
 
-            webvDisclaimer.SetOnLongClickListener(new WebviewLongTapProtector());
-            webvDisclaimer.LongClickable = false;
+            webvBenefits.SetOnLongClickListener(new WebviewLongTapProtector());
+            webvBenefits.LongClickable = false;
         }
 
         private void ShowImportantNotes()
         {
-            WebView webvDisclaimer = FindViewById<WebView>(Resource.Id.webvResults);
-            webvDisclaimer.SetLayerType(LayerType.Hardware, null);
+            WebView webvImportantNotes = FindViewById<WebView>(Resource.Id.webvResults);
+            webvImportantNotes.SetLayerType(LayerType.Hardware, null);
             string html = GetStringValue("lighting_important_notes");
 
-            webvDisclaimer.LoadDataWithBaseURL(null, html, "text/html; charset=utf-8", "utf-8", null);
-            webvDisclaimer.SetBackgroundColor(Color.Transparent);
+            webvImportantNotes.LoadDataWithBaseURL(null, html, "text/html; charset=utf-8", "utf-8", null);
+            webvImportantNotes.SetBackgroundColor(Color.Transparent);
 
-            webvDisclaimer.SetOnLongClickListener(new WebviewLongTapProtector());
-            webvDisclaimer.LongClickable = false;
+            webvImportantNotes.SetOnLongClickListener(new WebviewLongTapProtector());
+            webvImportantNotes.LongClickable = false;
         }
     }
 }

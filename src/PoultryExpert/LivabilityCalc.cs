@@ -117,11 +117,11 @@ namespace IxviVel.PoultryExpert
             float.TryParse(etF_mortality_count.Text.Trim(), out mortalityCount);
 
             float fMortality = (float)(mortalityCount / allCount);
-            float fLivality = (float)((allCount - mortalityCount) / allCount);
+            float fLivability = (float)((allCount - mortalityCount) / allCount);
             string strMortality = fMortality.ToString("0.00%");
-            string strLivality = fLivality.ToString("0.00%");
+            string strLivability = fLivability.ToString("0.00%");
 
-            result = result.Replace("livality_percent", strLivality);
+            result = result.Replace("livality_percent", strLivability);
             result = result.Replace("mortality_percent", strMortality);
 
             webView.LoadDataWithBaseURL("file:///android_asset/images/", result, "text/html; charset=utf-8", "utf-8", null);
@@ -160,18 +160,18 @@ namespace IxviVel.PoultryExpert
 
         private void Validate()
         {
-            int flockMortality;
-            int mortalityAndLivlyCount;
-            int.TryParse(etF_all_birds_count.Text.Trim(), out flockMortality);
-            int.TryParse(etF_mortality_count.Text.Trim(), out mortalityAndLivlyCount);
+            int allBirdsCount;
+            int mortalityCount;
+            int.TryParse(etF_all_birds_count.Text.Trim(), out allBirdsCount);
+            int.TryParse(etF_mortality_count.Text.Trim(), out mortalityCount);
 
-            if (string.IsNullOrWhiteSpace(flockMortality.ToString()) || string.IsNullOrWhiteSpace(mortalityAndLivlyCount.ToString()))
+            if (string.IsNullOrWhiteSpace(allBirdsCount.ToString()) || string.IsNullOrWhiteSpace(mortalityCount.ToString()))
             {
                 btnCalc.Enabled = false;
             }
             else
             {
-                if (flockMortality <= 0 || mortalityAndLivlyCount <= 0)
+                if (allBirdsCount <= 0 || mortalityCount <= 0)
                 {
                     btnCalc.Enabled = false;
                 }

@@ -57,12 +57,12 @@ namespace IxviVel.PoultryExpert
 
         private void AdjustItem(string sLayoutId, bool isLastRow = false)
         {
-            int screenDpi = Layout.ScreenWidth(this);
-            float itemInterval = 0.072f * screenDpi;
-            float itemSize = 0.392f * screenDpi;
+            int screenWidth = Layout.ScreenWidth(this);
+            float itemInterval = 0.072f * screenWidth;
+            float itemSize = 0.392f * screenWidth;
 
             int layoutId = this.Resources.GetIdentifier(sLayoutId, "id", this.PackageName);
-            View item1_lay = FindViewById<LinearLayout>(layoutId);
+            View layItem = FindViewById<LinearLayout>(layoutId);
 
             LinearLayout.LayoutParams lp1 = new 
                 LinearLayout.LayoutParams((int)itemSize, (int)itemSize);
@@ -74,11 +74,11 @@ namespace IxviVel.PoultryExpert
             {
                 lp.BottomMargin = (int)itemInterval;
             }
-            item1_lay.LayoutParameters = lp;
-            item1_lay.RequestLayout();
+            layItem.LayoutParameters = lp;
+            layItem.RequestLayout();
 
-            item1_lay.Tag = sLayoutId;
-            item1_lay.Click += Item_Click;
+            layItem.Tag = sLayoutId;
+            layItem.Click += Item_Click;
         }
 
         private void Item_Click(object sender, System.EventArgs e)
@@ -93,25 +93,25 @@ namespace IxviVel.PoultryExpert
             }
             mLastClickTime = SystemClock.ElapsedRealtime();
 
-            Intent diet_intent = new Intent();       
+            Intent intent = new Intent();       
             string sourceStr = (string) ((LinearLayout) sender).Tag;
             if (sourceStr != null)
             {
                 switch (sourceStr)
                 {
                     case "layShare": 
-                        Share(false); diet_intent = null; 
+                        Share(false); intent = null; 
                         break;
                     case "layRating": 
-                        Rating(); diet_intent = null; 
+                        Rating(); intent = null; 
                         break;
                 }
             }
 
-            if (diet_intent != null)
+            if (intent != null)
             {
-                diet_intent.AddFlags(Android.Content.ActivityFlags.NoAnimation);
-                StartActivity(diet_intent); OverridePendingTransition(0, 0);
+                intent.AddFlags(Android.Content.ActivityFlags.NoAnimation);
+                StartActivity(intent); OverridePendingTransition(0, 0);
             }
             layout.Clickable = true;
         }

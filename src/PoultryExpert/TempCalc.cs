@@ -203,7 +203,7 @@ namespace IxviVel.PoultryExpert
                 int.TryParse(et_weight_avg.Text.Trim(), out flockWeight);
                 int.TryParse(et_humidity.SelectedItem.ToString().Trim(), out humidity);
 
-                float flockPressure = flockSize * (flockWeight / 1000f) / houseArea;
+                float flockDensity = flockSize * (flockWeight / 1000f) / houseArea;
 
                 if (flockAge > 0 && flockAge <= 7)
                 {
@@ -274,7 +274,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure <= 28)
+                if (flockAge > 21 && flockDensity <= 28)
                 {
                     switch (humidity)
                     {
@@ -297,7 +297,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 28 && flockPressure <= 30)
+                if (flockAge > 21 && flockDensity > 28 && flockDensity <= 30)
                 {
                     switch (humidity)
                     {
@@ -320,7 +320,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 30 && flockPressure <= 32)
+                if (flockAge > 21 && flockDensity > 30 && flockDensity <= 32)
                 {
                     switch (humidity)
                     {
@@ -343,7 +343,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 32 && flockPressure <= 34)
+                if (flockAge > 21 && flockDensity > 32 && flockDensity <= 34)
                 {
                     switch (humidity)
                     {
@@ -366,7 +366,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 34 && flockPressure <= 36)
+                if (flockAge > 21 && flockDensity > 34 && flockDensity <= 36)
                 {
                     switch (humidity)
                     {
@@ -389,7 +389,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 36 && flockPressure <= 38)
+                if (flockAge > 21 && flockDensity > 36 && flockDensity <= 38)
                 {
                     switch (humidity)
                     {
@@ -412,7 +412,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 38 && flockPressure <= 40)
+                if (flockAge > 21 && flockDensity > 38 && flockDensity <= 40)
                 {
                     switch (humidity)
                     {
@@ -435,7 +435,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 40 && flockPressure <= 42)
+                if (flockAge > 21 && flockDensity > 40 && flockDensity <= 42)
                 {
                     switch (humidity)
                     {
@@ -458,7 +458,7 @@ namespace IxviVel.PoultryExpert
                             break;
                     }
                 }
-                if (flockAge > 21 && flockPressure > 42)
+                if (flockAge > 21 && flockDensity > 42)
                 {
                     switch (humidity)
                     {

@@ -28,7 +28,7 @@ namespace IxviVel.PoultryExpert
         RadioButton radio_method_b;
         RadioButton radioSummer;
         RadioButton radioWinter;
-        float air_exchange_range;
+        float air_exchange_rate;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -180,32 +180,32 @@ namespace IxviVel.PoultryExpert
                 ln.LayoutDirection = LayoutDirection.Rtl;
             }
 
-            RestAirExchangeRate();
+            ResetAirExchangeRate();
             ClearWebView();
 
         }
 
         private void RgSeason_CheckedChange(object sender, RadioGroup.CheckedChangeEventArgs e)
         {
-            RestAirExchangeRate();
+            ResetAirExchangeRate();
             ClearWebView();
         }
 
-        private void RestAirExchangeRate()
+        private void ResetAirExchangeRate()
         {
             if (radioSummer.Checked)
             {
                 if (radio_method_a.Checked)
-                    air_exchange_range = 0.6f;
+                    air_exchange_rate = 0.6f;
                 else
-                    air_exchange_range = 5;
+                    air_exchange_rate = 5;
             }
             else
             {
                 if (radio_method_a.Checked)
-                    air_exchange_range = 0.3f;
+                    air_exchange_rate = 0.3f;
                 else
-                    air_exchange_range = 8;
+                    air_exchange_rate = 8;
             }
         }
 
@@ -241,7 +241,7 @@ namespace IxviVel.PoultryExpert
 
             if (radio_method_a.Checked)
             {
-                numberOfFans = (float)Math.Ceiling(house_area * air_exchange_range / fan_cap);
+                numberOfFans = (float)Math.Ceiling(house_area * air_exchange_rate / fan_cap);
             }
             else
             {
@@ -256,7 +256,7 @@ namespace IxviVel.PoultryExpert
 
                 house_height = house_height / 100; //convert to meter
 
-                numberOfFans = (float)Math.Ceiling(house_area * house_height / air_exchange_range / fan_cap);
+                numberOfFans = (float)Math.Ceiling(house_area * house_height / air_exchange_rate / fan_cap);
 
             }
             result = result.Replace("fans", numberOfFans.ToString());
@@ -276,8 +276,8 @@ namespace IxviVel.PoultryExpert
 
         private void ClearWebView()
         {
-            WebView wvResinlt = FindViewById<WebView>(Resource.Id.wv_result);
-            Layout.ClearWebView(wvResinlt, GetStringValue("insert_and_calculate_text"));
+            WebView wvResult = FindViewById<WebView>(Resource.Id.wv_result);
+            Layout.ClearWebView(wvResult, GetStringValue("insert_and_calculate_text"));
         }
 
         private void Et_TextChanged(object sender, Android.Text.TextChangedEventArgs e)
@@ -287,15 +287,15 @@ namespace IxviVel.PoultryExpert
 
         private void RgCalcMethod_CheckedChange(object sender, RadioGroup.CheckedChangeEventArgs e)
         {
-            RestAirExchangeRate();
-            LinearLayout wvAni = FindViewById<LinearLayout>(Resource.Id.ln_h_height);
+            ResetAirExchangeRate();
+            LinearLayout lnHouseHeight = FindViewById<LinearLayout>(Resource.Id.ln_h_height);
             if (radio_method_b.Checked)
             {
-                wvAni.Visibility = Android.Views.ViewStates.Visible;
+                lnHouseHeight.Visibility = Android.Views.ViewStates.Visible;
             }
             else
             {
-                wvAni.Visibility = Android.Views.ViewStates.Gone;
+                lnHouseHeight.Visibility = Android.Views.ViewStates.Gone;
             }
             Validate();
             ClearWebView();

@@ -94,15 +94,15 @@ namespace IxviVel.PoultryExpert
             string rows = "";
             for (int i = 0; i < standard_weights_male.Length; i++)
             {
-                string td_week = "<td>" + (i + 1) + "</td>";
+                string td_day = "<td>" + (i + 1) + "</td>";
                 string td_male = "<td>" + standard_weights_male[i] + "</td>";
                 string td_female = "<td>" + standard_weights_female[i] + "</td>";
                 string td_hatch = "<td>" + standard_weights_as_hatched[i] + "</td>";
 
-                string d_tr = "<tr id=\"tr" + i + "\" onclick=\"selectRow(" + i + " ,"+(standard_weights_male.Length-1)+")\">" + td_week + td_male + td_female + td_hatch + "</tr>";
+                string d_tr = "<tr id=\"tr" + i + "\" onclick=\"selectRow(" + i + " ,"+(standard_weights_male.Length-1)+")\">" + td_day + td_male + td_female + td_hatch + "</tr>";
                 if (i % 2 != 0)
                 {
-                    d_tr = "<tr id=\"tr" + i + "\" onclick=\"selectRow(" + i + " ,"+(standard_weights_male.Length-1)+")\" style=\"background-color:#ffee5d;\">" + td_week + td_male + td_female + td_hatch + "</tr>";
+                    d_tr = "<tr id=\"tr" + i + "\" onclick=\"selectRow(" + i + " ,"+(standard_weights_male.Length-1)+")\" style=\"background-color:#ffee5d;\">" + td_day + td_male + td_female + td_hatch + "</tr>";
                 }
                 rows += d_tr;
             }
