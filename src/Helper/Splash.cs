@@ -24,7 +24,7 @@ namespace IxviVel.Helper
         public static void Progress(Activity sender, Activity callAfter, ProgressBar progressBar)
         {
             progressBar.Visibility = ViewStates.Visible;
-            var myThread = Task.Run(() =>
+            Task.Run(() =>
             {
                 //the Worker thread
                 int i = 0;
@@ -32,7 +32,6 @@ namespace IxviVel.Helper
                 int lowerBound = 11;
                 for (i = 0; i <= 100; i++)
                 {
-                    System.Random ran = new System.Random();
                     Thread.Sleep(Convert.ToInt32(new System.Random().NextDouble() * (upperBound - lowerBound) + lowerBound));
                     progressBar.Progress = i;
                 }

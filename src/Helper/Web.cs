@@ -36,7 +36,6 @@ namespace IxviVel.Helper
         public static string GetFacebookPageURL(Context context, string pageId)
         {
             string FACEBOOK_URL = "https://www.facebook.com/" + pageId;
-            string FACEBOOK_PAGE_ID = pageId;
 
             PackageManager packageManager = context.PackageManager;
 
@@ -45,7 +44,7 @@ namespace IxviVel.Helper
                 int versionCode = packageManager.GetPackageInfo("com.facebook.katana", 0).VersionCode;
                 if (packageManager.GetApplicationInfo("com.facebook.katana", 0).Enabled)
                 {
-                    return "fb://page/" + FACEBOOK_PAGE_ID;
+                    return "fb://page/" + pageId;
                 }
 
                 return FACEBOOK_URL;

@@ -33,7 +33,7 @@ namespace IxviVel.PoultryExpert
             catch (System.Exception ex)
             {
                 content = "";
-                System.Diagnostics.Debug.WriteLine(ex.Message.ToString());
+                System.Diagnostics.Debug.WriteLine(ex.Message);
             }
         }
         
@@ -84,7 +84,7 @@ namespace IxviVel.PoultryExpert
 
         async void DisplayData()
         {
-            WebView webvResults = ((Activity)this).FindViewById<WebView>(Resource.Id.TableRows);
+            WebView webvResults = FindViewById<WebView>(Resource.Id.TableRows);
             webvResults.Settings.JavaScriptEnabled = true;
 
             string html = GetStringValue("checking_new_prices");
@@ -151,7 +151,7 @@ namespace IxviVel.PoultryExpert
             catch (System.Exception ex)
             {
                 html = GetStringValue("get_data_error");
-                System.Diagnostics.Debug.WriteLine(ex.Message.ToString());
+                System.Diagnostics.Debug.WriteLine(ex.Message);
             }
 
             Layout.ClearWebView(webvResults, html); 

@@ -52,10 +52,8 @@ namespace IxviVel.PoultryExpert
             float top = 0;
             float.TryParse(GetText(Resource.String.egg_borsa_margin_bottom).Replace("dip", ""), out bottom);
             float.TryParse(GetText(Resource.String.egg_borsa_margin_top).Replace("dip", ""), out top);
-            float b = Layout.DpToPixels(bottom, this);
-            float t = Layout.DpToPixels(top, this);
-            int bottomInPixels = (int)b;
-            int topInPixels = (int)t;
+            int bottomInPixels = (int)Layout.DpToPixels(bottom, this);
+            int topInPixels = (int)Layout.DpToPixels(top, this);
 
             resultsLayout.BottomMargin = bottomInPixels;
             resultsLayout.TopMargin = topInPixels;

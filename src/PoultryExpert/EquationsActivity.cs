@@ -147,21 +147,21 @@ namespace IxviVel.PoultryExpert
                     data_daily_Kilo = size * daily_feed_val;
                     for (var j = 1; j < age; j++)
                     {
-                        accumulated_feed_val = accumulated_feed_val + (j * (float)4.5);
+                        accumulated_feed_val = accumulated_feed_val + (j * 4.5f);
                     }
                     data_cumulative_Kilo = accumulated_feed_val * size;
                 }
 
-                html = html.Replace("cumulative_feed_bird", Math.Round((double)(accumulated_feed_val / 1000), 2).ToString());
-                html = html.Replace("cumulative_kilo", Math.Round((double)data_cumulative_Kilo, 2).ToString());
-                html = html.Replace("cumulative_sh25", Math.Round((double)(data_cumulative_Kilo / 25), 2).ToString());
-                html = html.Replace("cumulative_sh50", Math.Round((double)(data_cumulative_Kilo / 50), 2).ToString());
-                html = html.Replace("cumulative_ton", Math.Round((double)(data_cumulative_Kilo / 1000), 2).ToString());
+                html = html.Replace("cumulative_feed_bird", Math.Round(accumulated_feed_val / 1000, 2).ToString());
+                html = html.Replace("cumulative_kilo", Math.Round(data_cumulative_Kilo, 2).ToString());
+                html = html.Replace("cumulative_sh25", Math.Round(data_cumulative_Kilo / 25, 2).ToString());
+                html = html.Replace("cumulative_sh50", Math.Round(data_cumulative_Kilo / 50, 2).ToString());
+                html = html.Replace("cumulative_ton", Math.Round(data_cumulative_Kilo / 1000, 2).ToString());
 
                 html = html.Replace("kilo", Math.Round(data_daily_Kilo, 2).ToString());
-                html = html.Replace("sh25", Math.Round((double)(data_daily_Kilo / 25), 2).ToString());
-                html = html.Replace("sh50", Math.Round((double)(data_daily_Kilo / 50), 2).ToString());
-                html = html.Replace("ton", Math.Round((double)(data_daily_Kilo / 1000), 2).ToString());
+                html = html.Replace("sh25", Math.Round(data_daily_Kilo / 25, 2).ToString());
+                html = html.Replace("sh50", Math.Round(data_daily_Kilo / 50, 2).ToString());
+                html = html.Replace("ton", Math.Round(data_daily_Kilo / 1000, 2).ToString());
 
                 html = html.Replace("per_bird", Math.Round(daily_feed_val, 2).ToString());
                 html = html.Replace("day", age.ToString());
@@ -364,8 +364,8 @@ namespace IxviVel.PoultryExpert
                 float data_daily_Liter = age * size * type * 5.6f;
                 float data_daily_Bird = age * type * 5.6f;
 
-                html = html.Replace("total", Math.Round((double)data_daily_Liter, 2).ToString());
-                html = html.Replace("per_bird", Math.Round((double)data_daily_Bird, 2).ToString());
+                html = html.Replace("total", Math.Round(data_daily_Liter, 2).ToString());
+                html = html.Replace("per_bird", Math.Round(data_daily_Bird, 2).ToString());
                 html = html.Replace("day", age.ToString());
 
                 webResults.LoadDataWithBaseURL("file:///android_asset/images/", html, "text/html; charset=utf-8", "utf-8", null);

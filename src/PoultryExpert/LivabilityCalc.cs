@@ -56,7 +56,7 @@ namespace IxviVel.PoultryExpert
             tv_DisclaimerTitle.Typeface = font;
             tv_AboutTitle.Text = GetStringValue("about_title");
             tv_DisclaimerTitle.Text = GetStringValue("disclaimer_title");
-            tv_RequiredDataTitle.Text = GetStringValue("mortality_data"); ;
+            tv_RequiredDataTitle.Text = GetStringValue("mortality_data");
             tv_ShowResultsTitle.Text = GetStringValue("show_results");
 
             btnCalc = FindViewById<AppCompatButton>(Resource.Id.btn_Calc);
@@ -116,8 +116,8 @@ namespace IxviVel.PoultryExpert
             float.TryParse(etF_all_birds_count.Text.Trim(), out allCount);
             float.TryParse(etF_mortality_count.Text.Trim(), out mortalityCount);
 
-            float fMortality = (float)(mortalityCount / allCount);
-            float fLivability = (float)((allCount - mortalityCount) / allCount);
+            float fMortality = mortalityCount / allCount;
+            float fLivability = (allCount - mortalityCount) / allCount;
             string strMortality = fMortality.ToString("0.00%");
             string strLivability = fLivability.ToString("0.00%");
 

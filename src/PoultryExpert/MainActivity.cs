@@ -197,7 +197,7 @@ namespace IxviVel.PoultryExpert
 
             Intent intent = new Intent();
 
-            string viewTag = (string)((LinearLayout)sender).Tag;
+            string viewTag = (string)view.Tag;
             switch (viewTag)
             {
                 case "layWater":

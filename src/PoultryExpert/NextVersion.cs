@@ -64,11 +64,9 @@ namespace IxviVel.PoultryExpert
             int layoutId = this.Resources.GetIdentifier(sLayoutId, "id", this.PackageName);
             View layItem = FindViewById<LinearLayout>(layoutId);
 
-            LinearLayout.LayoutParams lp1 = new 
+            LinearLayout.LayoutParams lp = new 
                 LinearLayout.LayoutParams((int)itemSize, (int)itemSize);
-            lp1.LeftMargin = (int)itemInterval; 
-
-            LinearLayout.LayoutParams lp = lp1;
+            lp.LeftMargin = (int)itemInterval; 
 
             if (isLastRow)
             {
@@ -94,7 +92,7 @@ namespace IxviVel.PoultryExpert
             mLastClickTime = SystemClock.ElapsedRealtime();
 
             Intent intent = new Intent();       
-            string sourceStr = (string) ((LinearLayout) sender).Tag;
+            string sourceStr = (string) layout.Tag;
             if (sourceStr != null)
             {
                 switch (sourceStr)

@@ -284,7 +284,7 @@ namespace IxviVel.PoultryExpert
 
             // show results
             string resultsHtml = GetStringValue("pei_results_text");
-            resultsHtml = resultsHtml.Replace("pei_result", Math.Round((double)pei, 2).ToString());
+            resultsHtml = resultsHtml.Replace("pei_result", Math.Round(pei, 2).ToString());
             resultsHtml = resultsHtml.Replace("pei_indicator", gaugeView.CurrentTitle);
             resultsHtml = resultsHtml.Replace("pei_indi_color", Graphics.AndroidColorToHex(gaugeView.CurrentColor));
 

@@ -75,8 +75,8 @@ namespace IxviVel.PoultryExpert
             tv_AboutTitle.Typeface = font;
             tv_AboutTitle.Text = GetStringValue("about_title");
             tv_DisclaimerTitle.Text = GetStringValue("disclaimer_title");
-            tv_HowToUseTitle.Text = GetStringValue("calculation_method"); ;
-            tv_RequiredDataTitle.Text = GetStringValue("required_data"); ;
+            tv_HowToUseTitle.Text = GetStringValue("calculation_method");
+            tv_RequiredDataTitle.Text = GetStringValue("required_data");
             tv_ShowResultsTitle.Text = GetStringValue("show_results");
 
             btnCalc = FindViewById<AppCompatButton>(Resource.Id.btn_Calc);
@@ -136,7 +136,7 @@ namespace IxviVel.PoultryExpert
 
             tvFAge.Typeface = font;
             etFAge.Typeface = font;
-            tvFSize.Typeface = font; ;
+            tvFSize.Typeface = font;
             etFSize.Typeface = font;
             tv_house_area.Typeface = font;
             tv_humidity.Typeface = font;

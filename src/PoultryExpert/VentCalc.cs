@@ -265,7 +265,7 @@ namespace IxviVel.PoultryExpert
             wvResult.LoadDataWithBaseURL("file:///android_asset/images/", result, "text/html; charset=utf-8", "utf-8", null);
             wvResult.SetBackgroundColor(Color.Transparent);
             wvResult.RequestFocus();
-            View sv_main = (View)FindViewById<ScrollView>(Resource.Id.sv_main);
+            View sv_main = FindViewById<ScrollView>(Resource.Id.sv_main);
 
 
             sv_main.ScrollY = btnCalc.Bottom;
