@@ -256,7 +256,7 @@ namespace IxviVel
 
         protected void EnableImmersiveMode()
         {
-            if ((int)Build.VERSION.SdkInt >= 19)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
             {
                 Window.DecorView.SystemUiVisibility = StatusBarVisibility.Hidden;
 
@@ -361,13 +361,13 @@ namespace IxviVel
                 .SetContentTitle(GetStringValue("app_name"))
                 .SetContentText(GetStringValue("app_name"))
                 .SetAutoCancel(true)
-                .SetDefaults(-1)
+                .SetDefaults(NotificationCompat.DefaultAll)
                 .SetStyle(inboxStyle)
                 .AddAction(Resource.Drawable.app_icon, GetStringValue("update_app_now"), pendingIntent);
 
             NotificationManager notificationManager = (NotificationManager)GetSystemService(NotificationService);
 
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 // Add notification channel if needeed.s
                 string notifChannelId = "update_ch";

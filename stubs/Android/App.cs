@@ -165,6 +165,8 @@ namespace Android.Support.V4.App
 
     public static class NotificationCompat
     {
+        public const int DefaultAll = -1;
+
         public abstract class Style : Java.Lang.Object
         {
             internal abstract void Apply(Notification notification);

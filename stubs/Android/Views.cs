@@ -288,7 +288,7 @@ namespace Android.OS
 
     public class Binder : Java.Lang.Object, IBinder { }
 
-    public enum BuildVersionCodes { P = 28 }
+    public enum BuildVersionCodes { Kitkat = 19, O = 26, P = 28 }
 
     public static class Build
     {
