@@ -165,13 +165,13 @@ namespace IxviVel.PoultryExpert
             int.TryParse(etF_all_birds_count.Text.Trim(), out allBirdsCount);
             int.TryParse(etF_mortality_count.Text.Trim(), out mortalityCount);
 
-            if (string.IsNullOrWhiteSpace(allBirdsCount.ToString()) || string.IsNullOrWhiteSpace(mortalityCount.ToString()))
+            if (string.IsNullOrWhiteSpace(allBirdsCount.ToString()) || string.IsNullOrWhiteSpace(etF_mortality_count.Text))
             {
                 btnCalc.Enabled = false;
             }
             else
             {
-                if (allBirdsCount <= 0 || mortalityCount <= 0)
+                if (allBirdsCount <= 0 || mortalityCount < 0 || mortalityCount > allBirdsCount)
                 {
                     btnCalc.Enabled = false;
                 }

@@ -304,6 +304,9 @@ namespace IxviVel.PoultryExpert
             wbResults.RequestLayout();
 
             Layout.ClearWebView(wbResults, GetStringValue("insert_and_calculate_text"));
+
+            if (hideGauge)
+                gaugeView.Visibility = ViewStates.Gone;
         }
 
         private void Et_TextChanged(object sender, Android.Text.TextChangedEventArgs e)

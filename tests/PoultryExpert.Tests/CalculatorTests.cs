@@ -1,4 +1,5 @@
 using Android;
+using Android.Views;
 using Xunit;
 
 namespace PoultryExpert.Tests
@@ -94,6 +95,10 @@ namespace PoultryExpert.Tests
             App.Open("layLivability", "LivabilityCalc");
             App.Calculate("btn_Calc", "et_AllBirdsCount", "1000", "et_deathCount", "50");
             Assert.Equal("نسبة الحيوية: 95.00% نسبة النفوق: 5.00%", App.Page("webView_result"));
+            App.Calculate("btn_Calc", "et_deathCount", "0");
+            Assert.Equal("نسبة الحيوية: 100.00% نسبة النفوق: 0.00%", App.Page("webView_result"));
+            App.Type("et_deathCount", "1001");
+            Assert.False(App.Enabled("btn_Calc"));
         }
 
         [Fact]
@@ -105,6 +110,8 @@ namespace PoultryExpert.Tests
             Assert.Equal("مؤشر كفاءة الإنتاج: 319.33 التقييم: متوسط", App.Page("wbResults"));
             App.Calculate("btnCalc", "etSoldWeight", "19000.5", "etFeedWeight", "32300.5");
             Assert.Equal("مؤشر كفاءة الإنتاج: 319.34 التقييم: متوسط", App.Page("wbResults"));
+            App.Type("etSoldAge", "36");
+            Assert.Equal(ViewStates.Gone, Phone.Find("gaugeView").Visibility);
         }
 
         [Fact]
