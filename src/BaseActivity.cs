@@ -193,7 +193,7 @@ namespace IxviVel
                 Stream stream = new FileStream(cachePath.AbsolutePath, FileMode.Create);
                 bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
                 stream.Close();
-                uri = Android.Net.Uri.Parse(cachePath.AbsolutePath);
+                uri = Android.Support.V4.Content.FileProvider.GetUriForFile(this, PackageName + ".fileprovider", cachePath);
                 ShareImageUri(uri);
             }
             else

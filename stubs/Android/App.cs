@@ -194,7 +194,7 @@ namespace Android.Support.V4.App
             readonly Notification notification = new Notification();
             Style style;
 
-            public Builder(Content.Context context) { }
+            public Builder(Android.Content.Context context) { }
 
             public Builder SetSmallIcon(int icon) => this;
             public Builder SetLargeIcon(Bitmap icon) => this;

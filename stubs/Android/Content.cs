@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Android.Content, Android.Content.PM and Android.Content.Res: contexts, intents,
-// resources from the app's Resources/ folder, assets from its Assets/ folder, package info from its manifest.
+// resources from the app's Resources/ folder, assets from its Assets/ folder, package info from its manifest;
+// and for the support library's FileProvider.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -257,6 +258,33 @@ namespace Android.Content.Res
         public class NotFoundException : Exception
         {
             public NotFoundException(string message) : base(message) { }
+        }
+    }
+}
+
+namespace Android.Support.V4.Content
+{
+    /// <summary>content: addresses for the app's own files, by the roots that the manifest's provider names in its paths resource.</summary>
+    public class FileProvider : Java.Lang.Object
+    {
+        public static Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
+        {
+            var manifest = XDocument.Load(Path.Combine(Phone.AppFolder, "Properties", "AndroidManifest.xml")).Root;
+            var provider = manifest.Descendants("provider").FirstOrDefault(p => (string)p.Attribute(Views.Inflater.Ns + "authorities") == authority)
+                ?? throw new ArgumentException("Couldn't find meta-data for provider with authority " + authority);
+            string paths = ((string)provider.Element("meta-data").Attribute(Views.Inflater.Ns + "resource")).Replace("@xml/", "");
+            foreach (var root in XDocument.Load(Path.Combine(Phone.AppFolder, "Resources", "xml", paths + ".xml")).Root.Elements("cache-path"))
+            {
+                string folder = Path.GetFullPath(Path.Combine(context.CacheDir.AbsolutePath, (string)root.Attribute("path") ?? ""));
+                string relative = Path.GetRelativePath(folder, file.AbsolutePath);
+                if (relative.StartsWith(".."))
+                    continue;
+                var uri = new Net.Uri.Builder().Scheme("content").Authority(authority).AppendPath((string)root.Attribute("name"));
+                foreach (string segment in relative.Split(Path.DirectorySeparatorChar))
+                    uri.AppendPath(segment);
+                return uri.Build();
+            }
+            throw new ArgumentException("Failed to find configured root that contains " + file.AbsolutePath);
         }
     }
 }

@@ -44,6 +44,11 @@ namespace PoultryExpert.Tests
             Assert.Equal(Intent.ActionSend, send.Action);
             Assert.StartsWith("خبير الدواجن ، يمكنك تحميل التطبيق من هنا: https://play.google.com/store/apps/details?id=org.ixvivel.PoultryExpert",
                 send.GetStringExtra(Intent.ExtraText));
+
+            // with the icon, the image goes as an address that other apps can open
+            Phone.Invoke(() => ((IxviVel.BaseActivity)Phone.Current).Share(true));
+            var image = (Intent)Phone.Intents[1].Extras[Intent.ExtraIntent];
+            Assert.Equal("content://org.ixvivel.PoultryExpert.fileprovider/cache/app_icon.png", image.Extras[Intent.ExtraStream].ToString());
         }
 
         [Fact]
