@@ -62,8 +62,8 @@ namespace IxviVel
             try
             {
                 var uri = ServerUri("https://ixvivel.org/penv.json");
-                HttpClient httpClient = new HttpClient();
-                var response = await httpClient.GetAsync(uri);
+                using HttpClient httpClient = new HttpClient();
+                using var response = await httpClient.GetAsync(uri);
                 var content = await response.Content.ReadAsStringAsync();
                 newVersion = content.Split("nv:")[1].Split(",")[0];
                 whatsNew = content.Split("wn:")[1].Split("}")[0];

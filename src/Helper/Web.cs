@@ -126,7 +126,7 @@ namespace IxviVel.Helper
             try
             {
                
-                var client = new HttpClient();
+                using var client = new HttpClient();
                await (await client.GetAsync(ServerUri("https://www.google.com"))).Content.ReadAsStringAsync();
                 
                     internetConnected = true;

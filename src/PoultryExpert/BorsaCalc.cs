@@ -26,8 +26,8 @@ namespace IxviVel.PoultryExpert
             {               
                 string uri = "https://poultry-prices.example/peborsa.json";
 
-                var httpClient = new HttpClient();
-                var response = await httpClient.GetAsync(ServerUri(uri));
+                using var httpClient = new HttpClient();
+                using var response = await httpClient.GetAsync(ServerUri(uri));
                 content = await response.Content.ReadAsStringAsync();
             }
             catch (System.Exception ex)

@@ -23,7 +23,7 @@ namespace IxviVel.PoultryExpert
 
             try
             {
-                var client = new System.Net.Http.HttpClient();
+                using var client = new System.Net.Http.HttpClient();
                 content = await (await client.GetAsync(Web.ServerUri("https://prices.example/peeggborsa.json"))).Content.ReadAsStringAsync();
                
             }

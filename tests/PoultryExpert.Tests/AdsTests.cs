@@ -49,6 +49,7 @@ namespace PoultryExpert.Tests
             App.Tap("btnRetry");
             Assert.Null(Phone.OpenDialog);
             Assert.Equal(0, Phone.Find("Ads").LayoutParameters.Height);
+            Assert.Equal(0, App.OpenConnections());
         }
     }
 }

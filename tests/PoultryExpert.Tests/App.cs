@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -66,6 +68,14 @@ namespace PoultryExpert.Tests
         public static string Text(string id) => ((TextView)Phone.Find(id)).Text;
 
         public static bool Enabled(string id) => Phone.Find(id).Enabled;
+
+        /// <summary>The app's connections to the test server that are still open.</summary>
+        public static int OpenConnections()
+        {
+            string port = ":" + new Uri(Server).Port.ToString("X4") + " ";
+            return File.ReadLines("/proc/net/tcp").Concat(File.ReadLines("/proc/net/tcp6"))
+                .Count(line => line.Split(' ', StringSplitOptions.RemoveEmptyEntries) is var f && f.Length > 3 && (f[2] + " ").EndsWith(port) && f[3] == "01");
+        }
 
         static int FreePort()
         {

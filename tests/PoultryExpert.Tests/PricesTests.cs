@@ -16,6 +16,7 @@ namespace PoultryExpert.Tests
             App.Served["/peborsa.json"] = "165,82,78#171,83.5,79#";
             App.Open("layBorsa", "BorsaCalc");
             Assert.Equal(Today + " التاجر الأبيض الساسو رئيس الرابطة 82 78 فؤاد الزيني 83.5 79", App.Page("TableRows"));
+            Assert.Equal(0, App.OpenConnections());
 
             App.Start();
             App.Served["/peborsa.json"] = "165,85,78#";
@@ -30,6 +31,7 @@ namespace PoultryExpert.Tests
             App.Served["/peeggborsa.json"] = "194,118,120#201,119,122#";
             App.Open("layEggBorsa", "EggBorsaCalc");
             Assert.Equal(Today + " المنطقة شراء بيع البنا 118 120 الصالحية 119 122", App.Page("webvResults"));
+            Assert.Equal(0, App.OpenConnections());
         }
 
         [Fact]
@@ -37,6 +39,7 @@ namespace PoultryExpert.Tests
         {
             App.Start(penv: "{nv:2,wn:حاسبة تكلفة العلف#أسعار الأعلاف}");
             var notification = Assert.Single(Phone.Notifications);
+            Assert.Equal(0, App.OpenConnections());
             Assert.Equal("خبير الدواجن", notification.ContentTitle);
             Assert.Equal(new[] { "ما الجديد في هذا الإصدار؟", "- حاسبة تكلفة العلف.", "- أسعار الأعلاف.", "اضغط رابط \"حدث الآن\" لمعرفة المزيد." }, notification.Lines);
             var (title, update) = Assert.Single(notification.Actions);
