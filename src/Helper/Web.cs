@@ -94,7 +94,7 @@ namespace IxviVel.Helper
             intent.PutExtra(Intent.ExtraEmail, new string[] { address });
             intent.PutExtra(Intent.ExtraText, body);
             intent.PutExtra(Intent.ExtraSubject, subject);
-            intent.PutExtra(Intent.ExtraCc, cc);
+            intent.PutExtra(Intent.ExtraCc, cc == null ? null : new string[] { cc });
             intent.SetType("message/rfc822"  /*MIME TYPE*/);
             return intent;
         }

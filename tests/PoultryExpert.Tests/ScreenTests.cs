@@ -54,6 +54,9 @@ namespace PoultryExpert.Tests
             Assert.Equal("My suggestion: ", mail.GetStringExtra(Intent.ExtraText));
             Assert.Equal(whatsNew, App.Page("webvResults"));
 
+            Phone.Link("webvResults", "mailto:info@ixvivel.org?cc=sales@ixvivel.org");
+            Assert.Equal(new[] { "sales@ixvivel.org" }, (string[])Phone.Intents[2].Extras[Intent.ExtraCc]);
+
             Phone.Link("webvResults", "info://why_ads");
             Assert.Equal("الإعلانات تبقي التطبيق مجانياً.", App.Page("webvResults"));
         }
