@@ -150,22 +150,21 @@ namespace IxviVel.Helper
                 webView.Settings.JavaScriptEnabled = true;
                 System.Threading.ManualResetEvent reset = new System.Threading.ManualResetEvent(false);
                 string response = string.Empty;
-                UnEscape = unescape;
                 activity.RunOnUiThread(() => 
                     webView.EvaluateJavascript(javaScript, new JavascriptResult(r => 
                     {
                         response = r;
                         reset.Set();
-                    })));
+                    }) { UnEscape = unescape }));
                 await Task.Factory.StartNew(() =>
                 {
                     reset.WaitOne();
                 });
                 return response;
             }
-            static bool UnEscape { get; set; } = false;
             public class JavascriptResult : Java.Lang.Object, IValueCallback
             {
+                public bool UnEscape { get; set; } = false;
                 private System.Action<string> _callback;
                 public JavascriptResult(System.Action<string> callback)
                 {

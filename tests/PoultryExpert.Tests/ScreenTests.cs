@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Text.Json;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Android;
 using Android.Content;
 using Android.Webkit;
@@ -59,6 +61,22 @@ namespace PoultryExpert.Tests
 
             Phone.Link("webvResults", "info://why_ads");
             Assert.Equal("الإعلانات تبقي التطبيق مجانياً.", App.Page("webvResults"));
+        }
+
+        [Fact]
+        public void OverlappingScriptsEachKeepTheirOwnUnescaping()
+        {
+            App.Start();
+            App.Open("layNextVersion", "NextVersion");
+            var webView = (WebView)Phone.Find("webvResults");
+            Task<string> unescaped = null, raw = null;
+            Phone.Invoke(() =>
+            {
+                unescaped = IxviVel.Helper.Web.JavaScript.EvaluateJavascript(Phone.Current, webView, "document.body.innerHTML", true);
+                raw = IxviVel.Helper.Web.JavaScript.EvaluateJavascript(Phone.Current, webView, "document.body.innerHTML");
+            });
+            Assert.Equal(webView.Data.Replace("\"", ""), unescaped.Result);
+            Assert.Equal(JsonSerializer.Serialize(webView.Data), raw.Result);
         }
     }
 }
