@@ -64,7 +64,7 @@ namespace PoultryExpert.Tests
         }
 
         [Fact]
-        public void OverlappingScriptsEachKeepTheirOwnUnescaping()
+        public async Task OverlappingScriptsEachKeepTheirOwnUnescaping()
         {
             App.Start();
             App.Open("layNextVersion", "NextVersion");
@@ -75,8 +75,8 @@ namespace PoultryExpert.Tests
                 unescaped = IxviVel.Helper.Web.JavaScript.EvaluateJavascript(Phone.Current, webView, "document.body.innerHTML", true);
                 raw = IxviVel.Helper.Web.JavaScript.EvaluateJavascript(Phone.Current, webView, "document.body.innerHTML");
             });
-            Assert.Equal(webView.Data.Replace("\"", ""), unescaped.Result);
-            Assert.Equal(JsonSerializer.Serialize(webView.Data), raw.Result);
+            Assert.Equal(webView.Data.Replace("\"", ""), await unescaped);
+            Assert.Equal(JsonSerializer.Serialize(webView.Data), await raw);
         }
     }
 }
