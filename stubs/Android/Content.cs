@@ -269,8 +269,7 @@ namespace Android.Support.V4.Content
     {
         public static Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
         {
-            var manifest = XDocument.Load(Path.Combine(Phone.AppFolder, "Properties", "AndroidManifest.xml")).Root;
-            var provider = manifest.Descendants("provider").FirstOrDefault(p => (string)p.Attribute(Views.Inflater.Ns + "authorities") == authority)
+            var provider = Phone.Manifest.Descendants("provider").FirstOrDefault(p => (string)p.Attribute(Views.Inflater.Ns + "authorities") == authority)
                 ?? throw new ArgumentException("Couldn't find meta-data for provider with authority " + authority);
             string paths = ((string)provider.Element("meta-data").Attribute(Views.Inflater.Ns + "resource")).Replace("@xml/", "");
             foreach (var root in XDocument.Load(Path.Combine(Phone.AppFolder, "Resources", "xml", paths + ".xml")).Root.Elements("cache-path"))

@@ -29,6 +29,8 @@ namespace Android
         public static Type ResourceClass { get; private set; }
         public static string PackageName { get; private set; }
         public static int VersionCode { get; private set; }
+        /// <summary>The app's manifest, read at the start.</summary>
+        internal static System.Xml.Linq.XElement Manifest { get; private set; }
 
         /// <summary>The activity stack, top last.</summary>
         public static List<Activity> Activities { get; } = new List<Activity>();
@@ -53,9 +55,9 @@ namespace Android
             Environment.SetEnvironmentVariable("HOME", DataFolder);
             var designer = app.GetCustomAttribute<Runtime.ResourceDesignerAttribute>();
             ResourceClass = app.GetType(designer.FullName, true);
-            var manifest = System.Xml.Linq.XDocument.Load(Path.Combine(AppFolder, "Properties", "AndroidManifest.xml")).Root;
-            PackageName = (string)manifest.Attribute("package");
-            VersionCode = (int)manifest.Attribute(Inflater.Ns + "versionCode");
+            Manifest = System.Xml.Linq.XDocument.Load(Path.Combine(AppFolder, "Properties", "AndroidManifest.xml")).Root;
+            PackageName = (string)Manifest.Attribute("package");
+            VersionCode = (int)Manifest.Attribute(Inflater.Ns + "versionCode");
             if (looper == null)
             {
                 looper = new Thread(Loop) { IsBackground = true, Name = "main" };
